@@ -32,7 +32,7 @@ namespace FilenameChecker
         public bool CheckLength { get; set; } = true;
         public int MaxLength { get; set; } = 64;
         public bool CheckExtension { get; set; } = true;
-        public WindowPosition MainWindow { get; set; }
+        public WindowPosition? MainWindow { get; set; }
         public bool OptionRecursive { get; set; } = true;
         public bool OptionShowAll { get; set; } = true;
         public System.DateTime? LastUpdateCheck { get; set; }
