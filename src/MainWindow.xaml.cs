@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -274,9 +275,10 @@ public partial class MainWindow : Window
             AddItem(fileName, CategoryMustBeRenamed, $"longer than {MaxLength}");
         }
 
-        // The Length test keeps an empty basename, as in ".gitignore", from counting as all
-        // uppercase. Such a name equals its own upper and lower form.
-        if (CheckUppercaseCheckBox.IsChecked == true && basename == basename.ToUpperInvariant() && basename.Length > 0)
+        // The letter test keeps a name without letters, such as "2024" or the empty basename of
+        // ".gitignore", from counting as all uppercase. Such a name equals its own upper and lower
+        // form.
+        if (CheckUppercaseCheckBox.IsChecked == true && basename == basename.ToUpperInvariant() && basename.Any(char.IsLetter))
         {
             if (RenameUppercaseCheckBox.IsChecked == true)
             {
@@ -291,9 +293,8 @@ public partial class MainWindow : Window
         }
 
         // This runs after the uppercase step. A name already turned into sentence case, such as
-        // "README" to "Readme", no longer matches here, so it is not reported twice. A name
-        // without letters, like "2024", matches both checks.
-        if (CheckLowercaseCheckBox.IsChecked == true && basename == basename.ToLowerInvariant() && basename.Length > 0)
+        // "README" to "Readme", no longer matches here, so it is not reported twice.
+        if (CheckLowercaseCheckBox.IsChecked == true && basename == basename.ToLowerInvariant() && basename.Any(char.IsLetter))
         {
             if (RenameLowercaseCheckBox.IsChecked == true)
             {
@@ -326,10 +327,9 @@ public partial class MainWindow : Window
         {
             if (RenameDoubleSpaceCheckBox.IsChecked == true)
             {
-                // Each Replace makes one pass, so three spaces become two, not one. "a   b" gives
-                // "a  b".
-                basename = basename.Replace("  ", " ").Replace("__", "_");
-                extension = extension.Replace("  ", " ").Replace("__", "_");
+                // Any run of spaces, or of underscores, becomes one. "a   b" gives "a b".
+                basename = Regex.Replace(basename, "([ _])\\1+", "$1");
+                extension = Regex.Replace(extension, "([ _])\\1+", "$1");
                 changed = true;
                 reason.Add("double character removed");
             }
@@ -412,8 +412,8 @@ public partial class MainWindow : Window
 
     /// <summary>
     /// categoryCode must be one of the Category constants, since it is cast straight to
-    /// FileCheckCategory. Every call bumps that category's counter, including a call that adds
-    /// another reason to an existing row.
+    /// FileCheckCategory. Only a call that adds a row bumps that category's counter; a call that
+    /// adds another reason to an existing row leaves the counters as they are.
     /// </summary>
     private void AddItem(string fileName, int categoryCode, string reason)
     {
@@ -431,22 +431,22 @@ public partial class MainWindow : Window
                 index++;
             }
             _files.Insert(index, existing);
+
+            switch (category)
+            {
+                case FileCheckCategory.NoNeedToRename:
+                    _countNoNeedToRename += 1;
+                    break;
+                case FileCheckCategory.IsRenamed:
+                    _countIsRenamed += 1;
+                    break;
+                case FileCheckCategory.MustBeRenamed:
+                    _countMustBeRenamed += 1;
+                    break;
+            }
+            UpdateCountLabels();
         }
         existing.AddReason(reason);
-
-        switch (category)
-        {
-            case FileCheckCategory.NoNeedToRename:
-                _countNoNeedToRename += 1;
-                break;
-            case FileCheckCategory.IsRenamed:
-                _countIsRenamed += 1;
-                break;
-            case FileCheckCategory.MustBeRenamed:
-                _countMustBeRenamed += 1;
-                break;
-        }
-        UpdateCountLabels();
     }
 
     private void DirectoryFoundHandler(object? sender, string directory)
