@@ -14,9 +14,4 @@ public partial class AboutWindow : Window
         // The span ends with the current year, so it never needs updating.
         CopyrightText.Text = $"© {firstYear}–{DateTime.Now.Year}";
     }
-
-    private void OkButton_Click(object sender, RoutedEventArgs e)
-    {
-        Close();
-    }
 }

@@ -32,12 +32,11 @@ public sealed class DirectoryScanner
         // The events go to the caller's context (the window's dispatcher), so their handlers may
         // touch the window. Without one, they run on the scanning thread.
         SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
-        string directory = Directory;
         _stopRequested = false;
         _active = true;
         Task.Run(() =>
         {
-            Walk(context, directory);
+            Walk(context, Directory);
             // Active turns false on the caller's side, just before Ready, so a new scan can never
             // be started in between and then be reported as ended.
             context.Send(_ =>
@@ -49,7 +48,8 @@ public sealed class DirectoryScanner
     }
 
     /// <summary>
-    /// Called from the caller's context, so no FileFound or DirectoryFound arrives after it.
+    /// Called on the context that the events go to, where an event already queued finds the
+    /// request and is dropped, so none arrives after Stop.
     /// </summary>
     public void Stop()
     {
