@@ -280,7 +280,9 @@ public partial class MainWindow : Window
         // form.
         if (CheckUppercaseCheckBox.IsChecked == true && basename == basename.ToUpperInvariant() && basename.Any(char.IsLetter))
         {
-            if (RenameUppercaseCheckBox.IsChecked == true)
+            // A name that sentence case leaves as it is, such as "A", can't be mended by the
+            // rename, so it is reported as if Rename were not ticked.
+            if (RenameUppercaseCheckBox.IsChecked == true && ToSentenceCase(basename) != basename)
             {
                 basename = ToSentenceCase(basename);
                 changed = true;
@@ -296,7 +298,8 @@ public partial class MainWindow : Window
         // "README" to "Readme", no longer matches here, so it is not reported twice.
         if (CheckLowercaseCheckBox.IsChecked == true && basename == basename.ToLowerInvariant() && basename.Any(char.IsLetter))
         {
-            if (RenameLowercaseCheckBox.IsChecked == true)
+            // As above: a name that sentence case leaves as it is, such as "1abc", is reported.
+            if (RenameLowercaseCheckBox.IsChecked == true && ToSentenceCase(basename) != basename)
             {
                 basename = ToSentenceCase(basename);
                 changed = true;
@@ -379,6 +382,13 @@ public partial class MainWindow : Window
             try
             {
                 File.Move(fileName, newName);
+                // A check without Rename may already have listed the file under its old path. That
+                // row now names the new path, so open and delete reach the file.
+                FileEntry? listed = _files.FirstOrDefault(item => string.Equals(item.FileName, fileName, StringComparison.CurrentCultureIgnoreCase));
+                if (listed is not null)
+                {
+                    listed.FileName = newName;
+                }
                 AddItem(newName, CategoryIsRenamed, string.Join(", ", reason));
             }
             catch (Exception)
