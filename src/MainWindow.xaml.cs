@@ -73,13 +73,11 @@ public partial class MainWindow : Window
     private void MainWindow_SourceInitialized(object? sender, EventArgs e)
     {
         // The maximize box is disabled in this window.
-        const int GwlStyle = -16;
-        const int WsMaximizeBox = 0x10000;
         var handle = new WindowInteropHelper(this).Handle;
-        int style = NativeMethods.GetWindowLong(handle, GwlStyle);
+        int style = NativeMethods.GetWindowLong(handle, NativeMethods.GWL_STYLE);
         // Only the maximize-box bit is cleared; every other style bit read from the window is
         // written back unchanged.
-        NativeMethods.SetWindowLong(handle, GwlStyle, style & ~WsMaximizeBox);
+        NativeMethods.SetWindowLong(handle, NativeMethods.GWL_STYLE, style & ~NativeMethods.WS_MAXIMIZEBOX);
     }
 
     private void MainWindow_Loaded(object? sender, RoutedEventArgs e)
